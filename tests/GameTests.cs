@@ -217,15 +217,15 @@ public class GameTests {
 		GamePlay play = Begin();
 		MoveCamera camera = Scene.Camera.GetComponent<MoveCamera>();
 		Press("right 1");
-		Press("fire 0.2");
+		Press("fire 0.55");
 		float start = camera.transform.position.x;
-		for (int i = 0; i < 300 && Shells("Bullet").Length > 0; i++) {
-			Engine.Frame();
-			Vector3 p = camera.transform.position;
-			Assert.InRange(p.x, camera.Left - 0.5f, camera.Right + 0.5f);
-			Assert.InRange(p.y, camera.bottom - 0.5f, camera.Top + 0.5f);
-		}
+		for (int i = 0; i < 300 && Shells("Bullet").Length > 0; i++) Engine.Frame();
 		Assert.True(camera.transform.position.x > start + 10);
+		foreach (float far in new[] { 100f, -100f }) {
+			camera.transform.position = new Vector3(far, far, -10);
+			Engine.Frame();
+			Assert.Equal((far > 0 ? camera.Right : camera.Left, far > 0 ? camera.Top : camera.bottom), (camera.transform.position.x, camera.transform.position.y));
+		}
 		Assert.Equal(12, Gizmos.Lines.Count);
 		Assert.Equal(new[] { Color.red, Color.green, Color.yellow }, Gizmos.Lines.Select(l => l.color).Distinct());
 		Assert.Contains(Gizmos.Lines, l => l.from.x == camera.Left - 8 && l.from.y == camera.Top + 5);
