@@ -108,10 +108,9 @@ public static class Program {
 		foreach (BulletManage shell in shells.Where(s => s.name == "Bullet")) screen.Append("\n  Bullet at " + At(shell.transform.position));
 		if (shells.Any(s => s.name == "BulletScan")) screen.Append("\n  scan shells in flight: " + shells.Count(s => s.name == "BulletScan"));
 		foreach (ExplodeRemove boom in UnityEngine.Object.FindObjectsOfType<ExplodeRemove>()) screen.Append("\n  Explosion at " + At(boom.transform.position));
-		foreach (Animation number in UnityEngine.Object.FindObjectsOfType<Animation>()) {
-			Transform digits = number.transform.GetChild(0);
-			screen.Append("\n  damage " + string.Concat(Enumerable.Range(0, digits.childCount).Select(i => digits.GetChild(i).GetComponent<SpriteRenderer>().sprite.name)));
-		}
+		string[] numbers = UnityEngine.Object.FindObjectsOfType<Animation>().Select(n => n.transform.GetChild(0))
+			.Select(digits => string.Concat(Enumerable.Range(0, digits.childCount).Select(i => digits.GetChild(i).GetComponent<SpriteRenderer>().sprite.name))).ToArray();
+		if (numbers.Length > 0) screen.Append("\n  damage numbers, newest last: " + string.Join(" ", numbers));
 		if (Scene.EndGame.activeSelf) {
 			screen.Append("\n  END: " + Scene.EndGame.transform.FindChild("FadeBG/Image/Text").GetComponent<Text>().text);
 			if (Scene.EndGame.transform.FindChild("FadeBG/Image/Button_Next").gameObject.activeSelf) screen.Append("  [Next]");

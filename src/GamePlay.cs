@@ -185,7 +185,7 @@ public class GamePlay : MonoBehaviour {
 	void CreateBoss(){
 		Boss_Created = true;
 		GameObject BossA = Instantiate(Prefab_Bots[3], BornPoint[1], Quaternion.identity) as GameObject;
-		BossA.name = Prefab_Bots[MapNumber].name;
+		BossA.name = Prefab_Bots[3].name;
 		BossA.transform.localScale = new Vector3(1.5f,1.5f,1.0f);
 		Bots.Add(BossA);
 		BossA.GetComponent<Tank_Manage>().ForBoss(BossHP);

@@ -159,6 +159,7 @@ public class GameTests {
 		Assert.Equal(play.BornPoint[1].x, Scene.Camera.transform.position.x, 0);
 		Press("wait 0.3");
 		GameObject boss = play.Bots.Single();
+		Assert.Equal("Tank_Bot4", boss.name);
 		Assert.Equal(1.5f, boss.transform.localScale.x);
 		Assert.Equal(play.BornPoint[1].x, boss.transform.position.x, 2);
 		Assert.Equal(play.BossHP, boss.GetComponent<Tank_Manage>().CurrentHP);

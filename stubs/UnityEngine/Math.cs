@@ -51,7 +51,6 @@ namespace UnityEngine {
 		static readonly System.Random random = new System.Random();
 		/// <summary>The upper bound is excluded.</summary>
 		public static int Range(int min, int max) { return random.Next(min, max); }
-		public static float Range(float min, float max) { return min + (max - min) * (float)random.NextDouble(); }
 	}
 
 	/// <summary>A frame is a fixed 0.02 s, so a run does not hang on the machine's speed.</summary>
