@@ -29,7 +29,7 @@ public static class Program {
 		if (words.Length != (timed ? 2 : 1) || timed && (!float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)) return Usage;
 		GameObject mission = GameObject.Find("Mission");
 		GameObject canvas = mission == null ? null : mission.transform.FindChild("Canvas").gameObject;
-		bool missionOn = canvas != null && canvas.activeSelf && canvas.GetComponent<GraphicRaycaster>().enabled;
+		bool missionOn = canvas != null && ButtonsOn(canvas.transform);
 		bool endOn = Scene.EndGame.activeSelf;
 		End end = Scene.EndGame.GetComponent<End>();
 		switch (words[0]) {
@@ -87,6 +87,19 @@ public static class Program {
 		for (int i = (int)Math.Round(seconds / Time.deltaTime); i > 0; i--) Engine.Frame();
 	}
 
+	/// <summary>The mission's buttons answer while its Canvas is active with its GraphicRaycaster enabled.</summary>
+	public static bool ButtonsOn(Transform canvas) { return canvas.gameObject.activeSelf && canvas.GetComponent<GraphicRaycaster>().enabled; }
+
+	public static int LitBars(Transform canvas) {
+		return Enumerable.Range(1, 7).Count(i => canvas.FindChild("Shoot_Button/ImageBar/ImagePowBG/Pow" + i).GetComponent<Image>().enabled);
+	}
+
+	/// <summary>A damage number's digits: the names of its sprites.</summary>
+	public static string Digits(Animation number) {
+		Transform digits = number.transform.GetChild(0);
+		return string.Concat(Enumerable.Range(0, digits.childCount).Select(i => digits.GetChild(i).GetComponent<SpriteRenderer>().sprite.name));
+	}
+
 	static string At(Vector3 p) { return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0})", Math.Round(p.x, 1) + 0, Math.Round(p.y, 1) + 0); }
 
 	/// <summary>The screen as text: the mission's state, each tank, shell, explosion and damage number, and the end screen.</summary>
@@ -97,9 +110,7 @@ public static class Program {
 		if (GameObject.Find("StartPage") != null) screen.Append("  [start page]");
 		if (mission != null) {
 			Transform canvas = mission.transform.FindChild("Canvas");
-			int lit = Enumerable.Range(1, 7).Count(i => canvas.FindChild("Shoot_Button/ImageBar/ImagePowBG/Pow" + i).GetComponent<Image>().enabled);
-			bool on = canvas.gameObject.activeSelf && canvas.GetComponent<GraphicRaycaster>().enabled;
-			screen.AppendFormat("  IsPlayer={0}  power {1}/7  buttons {2}", mission.GetComponent<GamePlay>().IsPlayer, lit, on ? "on" : "off");
+			screen.AppendFormat("  IsPlayer={0}  power {1}/7  buttons {2}", mission.GetComponent<GamePlay>().IsPlayer, LitBars(canvas), ButtonsOn(canvas) ? "on" : "off");
 		}
 		foreach (Tank_Manage tank in UnityEngine.Object.FindObjectsOfType<Tank_Manage>())
 			screen.AppendFormat(CultureInfo.InvariantCulture, "\n  {0} at {1} facing {2} barrel {3:0.0} HP {4}", tank.name, At(tank.transform.position),
@@ -108,8 +119,7 @@ public static class Program {
 		foreach (BulletManage shell in shells.Where(s => s.name == "Bullet")) screen.Append("\n  Bullet at " + At(shell.transform.position));
 		if (shells.Any(s => s.name == "BulletScan")) screen.Append("\n  scan shells in flight: " + shells.Count(s => s.name == "BulletScan"));
 		foreach (ExplodeRemove boom in UnityEngine.Object.FindObjectsOfType<ExplodeRemove>()) screen.Append("\n  Explosion at " + At(boom.transform.position));
-		string[] numbers = UnityEngine.Object.FindObjectsOfType<Animation>().Select(n => n.transform.GetChild(0))
-			.Select(digits => string.Concat(Enumerable.Range(0, digits.childCount).Select(i => digits.GetChild(i).GetComponent<SpriteRenderer>().sprite.name))).ToArray();
+		string[] numbers = UnityEngine.Object.FindObjectsOfType<Animation>().Select(Digits).ToArray();
 		if (numbers.Length > 0) screen.Append("\n  damage numbers, newest last: " + string.Join(" ", numbers));
 		if (Scene.EndGame.activeSelf) {
 			screen.Append("\n  END: " + Scene.EndGame.transform.FindChild("FadeBG/Image/Text").GetComponent<Text>().text);

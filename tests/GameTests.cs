@@ -22,7 +22,7 @@ public class GameTests {
 	static Transform Canvas(GamePlay play) { return play.transform.FindChild("Canvas"); }
 
 	static bool ButtonsOn(GamePlay play) {
-		return Canvas(play).GetComponent<GraphicRaycaster>().enabled && Canvas(play).FindChild("Shoot_Button/Button/ImageStatuts").gameObject.activeSelf;
+		return Program.ButtonsOn(Canvas(play)) && Canvas(play).FindChild("Shoot_Button/Button/ImageStatuts").gameObject.activeSelf;
 	}
 
 	static Gun2 Gun(GameObject tank) { return tank.transform.FindChild("Degree45/Gun").GetComponent<Gun2>(); }
@@ -96,7 +96,7 @@ public class GameTests {
 	public void FireShootsWithTheForceOfTheLitBars() {
 		GamePlay play = Begin();
 		Press("fire 0.3");
-		int lit = Enumerable.Range(1, 7).Count(i => Canvas(play).FindChild("Shoot_Button/ImageBar/ImagePowBG/Pow" + i).GetComponent<Image>().enabled);
+		int lit = Program.LitBars(Canvas(play));
 		Assert.InRange(lit, 3, 5);
 		Assert.Equal(5.5f + lit * 0.285f, Gun(play.Player[0]).Force, 4);
 		Assert.Single(Shells("Bullet"));
@@ -113,12 +113,10 @@ public class GameTests {
 		Press("fire 0.1");
 		int frames = 0;
 		while (UnityEngine.Object.FindObjectsOfType<ExplodeRemove>().Length == 0 && frames++ < 300) Engine.Frame();
-		Animation number = UnityEngine.Object.FindObjectsOfType<Animation>().Single();
-		Transform digits = number.transform.GetChild(0);
-		int damage = int.Parse(string.Concat(Enumerable.Range(0, digits.childCount).Select(i => digits.GetChild(i).GetComponent<SpriteRenderer>().sprite.name)));
+		int damage = int.Parse(Program.Digits(UnityEngine.Object.FindObjectsOfType<Animation>().Single()));
 		Assert.InRange(damage, 100, 249);
 		Assert.Equal(Math.Max(0, play.BotHP - damage), bot.GetComponent<Tank_Manage>().CurrentHP);
-		Assert.Equal(0, Enumerable.Range(1, 7).Count(i => Canvas(play).FindChild("Shoot_Button/ImageBar/ImagePowBG/Pow" + i).GetComponent<Image>().enabled));
+		Assert.Equal(0, Program.LitBars(Canvas(play)));
 		Press("wait 1.1");
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<ExplodeRemove>());
 		Press("wait 1.4");
@@ -239,8 +237,7 @@ public class GameTests {
 			GameObject bullet = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/Bullet"), new Vector3(0, 0, 0), Quaternion.identity);
 			Engine.Frame();
 			bullet.GetComponent<Number_Point>().Create_Sprite_Number(damage);
-			Transform digits = UnityEngine.Object.FindObjectsOfType<Animation>().Last().transform.GetChild(0);
-			Assert.Equal(damage.ToString(), string.Concat(Enumerable.Range(0, digits.childCount).Select(i => digits.GetChild(i).GetComponent<SpriteRenderer>().sprite.name)));
+			Assert.Equal(damage.ToString(), Program.Digits(UnityEngine.Object.FindObjectsOfType<Animation>().Last()));
 		}
 	}
 
