@@ -66,6 +66,7 @@ public class Bot : MonoBehaviour {
 
 		WaitScan=false;
 		EndTerm=false;
+		Look=false;
 
 		Gun2.Target2=new GameObject[3];
 	}

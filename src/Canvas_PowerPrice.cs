@@ -56,6 +56,7 @@ public class Canvas_PowerPrice : MonoBehaviour {
 		Force_N(N);
 		GameObject.Find("TankPlayer/Degree45/Gun").GetComponent<Gun2>().Shoot(Force);
 		N=0;
+		T=false;
 		// Reset so the next press starts from an empty meter.
 		Force=5.5f;
 		

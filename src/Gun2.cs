@@ -149,6 +149,7 @@ public class Gun2 : MonoBehaviour {
 				Force2[i] = F2_;
 				Vx2[i] = Vx2_;
 				Vy2[i] = Vy2_;
+				break;
 			}
 		}
 	}

@@ -23,6 +23,7 @@ public class Number_Point : MonoBehaviour {
 
 	public void Create_Sprite_Number(int Num)
 	{
+		D = new int[6];
 		Create(Num);
 		GameObject Boom = GameObject.Instantiate(Damage_Number, Damage_Number.transform.position, Quaternion.identity) as GameObject;
 		Boom.name = Damage_Number.name;
@@ -96,8 +97,7 @@ public class Number_Point : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Writes into the first unused slot; D marks slots as used and is never reset, so only six
-	/// digits in total can be written per component.
+	/// Writes into the first unused slot; D marks slots as used and is cleared for each new number.
 	/// </summary>
 	void SetArray(int i)
 	{

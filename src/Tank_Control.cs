@@ -83,6 +83,8 @@ public class Tank_Control : MonoBehaviour {
 			return;
 		}
 
+		Wheel_A.brakeTorque = 0;
+		Wheel_B.brakeTorque = 0;
 		//移動
 		if(TurnRight)
 		{
@@ -96,8 +98,7 @@ public class Tank_Control : MonoBehaviour {
 			Wheel_A.motorTorque = Input_Direction * Force;
 			Wheel_B.motorTorque = Input_Direction * Force;
 		}
-		// Over the speed cap, drive torque is cut and the brakes applied; brakeTorque is never
-		// cleared after this.
+		// Over the speed cap, drive torque is cut and the brakes applied.
 		if(CurrentSpeed > MaxSpeed)
 		{
 			Wheel_A.motorTorque = 0;

@@ -65,6 +65,8 @@ public class GameTests {
 	public void DriveMovesAndTurnsThePlayer() {
 		GamePlay play = Begin();
 		Transform tank = play.Player[0].transform;
+		Press("right 0.1");
+		Assert.True(tank.rigidbody.velocity.x > 0.6f);
 		float x = tank.position.x;
 		Press("right 1");
 		Assert.True(tank.position.x > x + 0.5f);
@@ -233,9 +235,9 @@ public class GameTests {
 	[Fact]
 	public void DamageNumbersKeepTheirZeros() {
 		Scene.Build();
+		GameObject bullet = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/Bullet"), new Vector3(0, 0, 0), Quaternion.identity);
+		Engine.Frame();
 		foreach (int damage in new[] { 305, 200 }) {
-			GameObject bullet = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefab/Bullet"), new Vector3(0, 0, 0), Quaternion.identity);
-			Engine.Frame();
 			bullet.GetComponent<Number_Point>().Create_Sprite_Number(damage);
 			Assert.Equal(damage.ToString(), Program.Digits(UnityEngine.Object.FindObjectsOfType<Animation>().Last()));
 		}
