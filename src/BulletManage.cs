@@ -34,7 +34,7 @@ public class BulletManage : MonoBehaviour {
 
 		if(transform.name=="Bullet")
 		{
-			GameObject.Find("Main Camera").GetComponent<MoveCamera>().Bullet=transform.gameObject.transform.FindChild("Tail").transform;
+			GameObject.Find("Main Camera").GetComponent<MoveCamera>().Bullet=transform.FindChild("Tail");
 		}
 	}
 	
@@ -83,7 +83,7 @@ public class BulletManage : MonoBehaviour {
 				if(transform.name=="Bullet")
 				{
 					// The tank root is two levels above the collider that was hit.
-					GameObject ObjectHit=other.transform.parent.transform.parent.gameObject;
+					GameObject ObjectHit=other.transform.parent.parent.gameObject;
 					ObjectHit.GetComponent<Tank_Manage>().GetDamage(Damage);
 				
 					GetComponent<Number_Point>().Create_Sprite_Number(Damage);

@@ -9,7 +9,7 @@ public class End : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GameObject.Find("Mission/Canvas").gameObject.SetActive(false);
+		GameObject.Find("Mission/Canvas").SetActive(false);
 	}
 	
 	// Update is called once per frame

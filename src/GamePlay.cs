@@ -41,15 +41,15 @@ public class GamePlay : MonoBehaviour {
 		Prefab_Bots[3] = Resources.Load("Prefab/Tank_Bot4") as GameObject; //Bot_Boss
 		MoveCamera = GameObject.Find("Main Camera").GetComponent<MoveCamera>();
 		//Get Position
-		BornPointPlayer = transform.FindChild("Born_Point/Born_Player").transform.position;
-		BornPoint[0] = transform.FindChild("Born_Point/Born_Bot1").transform.position;
-		BornPoint[1] = transform.FindChild("Born_Point/Born_Bot2").transform.position;
-		BornPoint[2] = transform.FindChild("Born_Point/Born_Bot3").transform.position;
+		BornPointPlayer = transform.FindChild("Born_Point/Born_Player").position;
+		BornPoint[0] = transform.FindChild("Born_Point/Born_Bot1").position;
+		BornPoint[1] = transform.FindChild("Born_Point/Born_Bot2").position;
+		BornPoint[2] = transform.FindChild("Born_Point/Born_Bot3").position;
 	}
 	void Start (){
 		GameObject AAA = Instantiate(Prefab_Player[0], BornPointPlayer, Quaternion.identity) as GameObject;
 		AAA.name = Prefab_Player[0].name;
-		AAA.transform.parent = this.gameObject.transform;
+		AAA.transform.parent = transform;
 		Player.Add(AAA);
 		int Count = 0;
 		for (int i=0; i<3; i++){
@@ -57,7 +57,7 @@ public class GamePlay : MonoBehaviour {
 			// boss prefab.
 			GameObject BBB = Instantiate(Prefab_Bots[MapNumber], BornPoint[i], Quaternion.identity) as GameObject;
 			BBB.name = Prefab_Bots[MapNumber].name;
-			BBB.transform.parent = this.gameObject.transform;
+			BBB.transform.parent = transform;
 			// Each bot gets a larger PlayerDis: 13, 18 and 23 for bots 0, 1 and 2.
 			BBB.GetComponent<Bot>().PlayerDis = 13+Count;
 			// Shot force rises by 1.5 per bot index, so the bots get +0, +1.5 and +3.0 on top of
@@ -189,7 +189,7 @@ public class GamePlay : MonoBehaviour {
 		BossA.transform.localScale = new Vector3(1.5f,1.5f,1.0f);
 		Bots.Add(BossA);
 		BossA.GetComponent<Tank_Manage>().ForBoss(BossHP);
-		BossA.transform.parent = this.gameObject.transform;
+		BossA.transform.parent = transform;
 		BossA.GetComponent<Bot>().PlayerDis = 13;
 		BossA.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot = BossA.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot+1;
 		// Setting IsPlayer to false makes the next NextPlay2 run as the bots' turn.

@@ -39,15 +39,15 @@ public class Gun2 : MonoBehaviour {
 		Bullet = Resources.Load("Prefab/Bullet") as GameObject;
 		BulletScan = Resources.Load("Prefab/BulletScan") as GameObject;
 		Smoke = Resources.Load("Prefab/Rocket_Smoke") as GameObject;
-		ShootPoint = transform.FindChild("Arrow/ShootPoint").transform;
-		Arrow_Pos = transform.FindChild("Arrow").transform;
-		Degree45_Pos = transform.parent.transform;
+		ShootPoint = transform.FindChild("Arrow/ShootPoint");
+		Arrow_Pos = transform.FindChild("Arrow");
+		Degree45_Pos = transform.parent;
 		Sprite_Bullet = Resources.LoadAll<Sprite>("Pic/Bullet");
 	}
 	// Use this for initialization
 	void Start () {
-		Tank = gameObject.transform.parent.transform.parent.transform;
-		Tank_Control = gameObject.transform.parent.transform.parent.GetComponent<Tank_Control>();
+		Tank = transform.parent.parent;
+		Tank_Control = transform.parent.parent.GetComponent<Tank_Control>();
 	}
 	private Sprite[] Sprite_Bullet;
 	// Update is called once per frame
@@ -66,8 +66,8 @@ public class Gun2 : MonoBehaviour {
 		if (Tank.eulerAngles.y > 100){Vx = -1*Vx;}
 		// The z offsets draw the barrel parts in front of or behind the body, depending on which
 		// way the tank faces.
-		if (!Tank_Control.TurnRight) {Degree45_Pos.localPosition = new Vector3(Degree45_Pos.localPosition.x,Degree45_Pos.localPosition.y,0.1f);transform.localPosition = new Vector3(transform.localPosition.x,transform.localPosition.y,transform.parent.localPosition.z-0.3f);Arrow_Pos.localPosition = new Vector3(Arrow_Pos.localPosition.x,Arrow_Pos.localPosition.y,Arrow_Pos.parent.transform.parent.localPosition.z+0.05f);ShootPoint.localPosition = new Vector3(ShootPoint.localPosition.x,ShootPoint.localPosition.y,ShootPoint.parent.localPosition.z-0.05f);}
-		if (Tank_Control.TurnRight) {Degree45_Pos.localPosition = new Vector3(Degree45_Pos.localPosition.x,Degree45_Pos.localPosition.y,-0.1f);transform.localPosition = new Vector3(transform.localPosition.x,transform.localPosition.y,transform.parent.localPosition.z+0.3f);Arrow_Pos.localPosition = new Vector3(Arrow_Pos.localPosition.x,Arrow_Pos.localPosition.y,Arrow_Pos.parent.transform.parent.localPosition.z-0.05f);ShootPoint.localPosition = new Vector3(ShootPoint.localPosition.x,ShootPoint.localPosition.y,ShootPoint.parent.localPosition.z);}
+		if (!Tank_Control.TurnRight) {Degree45_Pos.localPosition = new Vector3(Degree45_Pos.localPosition.x,Degree45_Pos.localPosition.y,0.1f);transform.localPosition = new Vector3(transform.localPosition.x,transform.localPosition.y,transform.parent.localPosition.z-0.3f);Arrow_Pos.localPosition = new Vector3(Arrow_Pos.localPosition.x,Arrow_Pos.localPosition.y,Arrow_Pos.parent.parent.localPosition.z+0.05f);ShootPoint.localPosition = new Vector3(ShootPoint.localPosition.x,ShootPoint.localPosition.y,ShootPoint.parent.localPosition.z-0.05f);}
+		if (Tank_Control.TurnRight) {Degree45_Pos.localPosition = new Vector3(Degree45_Pos.localPosition.x,Degree45_Pos.localPosition.y,-0.1f);transform.localPosition = new Vector3(transform.localPosition.x,transform.localPosition.y,transform.parent.localPosition.z+0.3f);Arrow_Pos.localPosition = new Vector3(Arrow_Pos.localPosition.x,Arrow_Pos.localPosition.y,Arrow_Pos.parent.parent.localPosition.z-0.05f);ShootPoint.localPosition = new Vector3(ShootPoint.localPosition.x,ShootPoint.localPosition.y,ShootPoint.parent.localPosition.z);}
 		//InCrease Degree UI
 		if (Input_DegreeUp == 1){if (transform.localEulerAngles.z > 3f){transform.Rotate(0,0,-0.5f);}}
 		if (Input_DegreeUp == -1){if (transform.localEulerAngles.z < 87f){transform.Rotate(0,0,0.5f);}}
@@ -135,7 +135,7 @@ public class Gun2 : MonoBehaviour {
 		float ForceX = -Force*Vx;
 		float gravity = Force*Vy;
 		//ทำให้ลูกกระสุนเคลื่อนที่
-		AAA.gameObject.rigidbody.AddForce(new Vector3(ForceX*150,gravity*150,0));
+		AAA.rigidbody.AddForce(new Vector3(ForceX*150,gravity*150,0));
 		yield return new WaitForSeconds(1.0f);
 		// Smoke is only made for real shells, and BBB holds just the latest puff.
 		Destroy(BBB);

@@ -99,7 +99,7 @@ public class MoveCamera : MonoBehaviour {
 					}}
 				if (transform.position.x < Right){if (transform.position.x > Left){
 						if (transform.position.y < Top){if (transform.position.y > bottom){
-								Target2 = new Vector3(Target.transform.position.x, Target.position.y, transform.position.z);
+								Target2 = new Vector3(Target.position.x, Target.position.y, transform.position.z);
 							}}	}}
 			}
 			// The step is capped at 5 units per frame, which nearly snaps to the target.
@@ -107,7 +107,7 @@ public class MoveCamera : MonoBehaviour {
 			// Cam1 false ends the walk-follow loops while a shell is flying.
 			Cam1 = false;
 		}else {Cam1 = true;StopInvoke = false;}
-	}void GetTransform() {GameObject AAA = new GameObject();AAA.transform.parent = Bullet.transform;AAA.transform.position = transform.position;Target = AAA.transform;}
+	}void GetTransform() {GameObject AAA = new GameObject();AAA.transform.parent = Bullet;AAA.transform.position = transform.position;Target = AAA.transform;}
 	//ก๊องกล้องมาหาคน
 	public void MoveCam(string name){
 		if (name == "Player"){ StartCoroutine(MoveCamPlayer()); }

@@ -115,7 +115,7 @@ public class Tank_Control : MonoBehaviour {
 	}
 	void OnTriggerStay(Collider other)
 	{
-		if(other.transform.gameObject.layer == LayerMask.NameToLayer("Boxs"))
+		if(other.gameObject.layer == LayerMask.NameToLayer("Boxs"))
 		{
 			transform.FindChild("Collider/ColliderB").GetComponent<BoxCollider>().isTrigger = false;
 		}

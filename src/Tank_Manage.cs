@@ -20,8 +20,8 @@ public class Tank_Manage : MonoBehaviour {
 			GetComponent<Bot>().Percent = GameObject.Find("Mission").GetComponent<GamePlay>().Bot_Pro;
 		}
 		CurrentHP = MaxHP;
-		HP_Bar = transform.FindChild("HP_Bar").transform;
-		Bar = transform.FindChild("HP_Bar/Bar").transform;
+		HP_Bar = transform.FindChild("HP_Bar");
+		Bar = transform.FindChild("HP_Bar/Bar");
 		// The bar's starting x scale is split evenly over MaxHP, so scale is CurrentHP times the
 		// unit; MaxHP 4 with scale 1 gives 0.25 per point.
 		HP_Unit = Bar.localScale.x/MaxHP;
