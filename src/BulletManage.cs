@@ -15,7 +15,7 @@ public class BulletManage : MonoBehaviour {
 	[System.NonSerialized]public int Damage=100;
 
 	private GameObject Explosion;
-	private GameObject AAA;
+	private GameObject ExplosionEffect;
 	private bool Close;
 
 
@@ -128,8 +128,8 @@ public class BulletManage : MonoBehaviour {
 	private void Hit_Explode()
 	{
 		//สร้าง effect
-		AAA= Instantiate(Explosion,transform.position,Quaternion.identity) as GameObject;
-		AAA.name=Explosion.name;
+		ExplosionEffect= Instantiate(Explosion,transform.position,Quaternion.identity) as GameObject;
+		ExplosionEffect.name=Explosion.name;
 	}
     
 }

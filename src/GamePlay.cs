@@ -47,23 +47,23 @@ public class GamePlay : MonoBehaviour {
 		BornPoint[2] = transform.FindChild("Born_Point/Born_Bot3").position;
 	}
 	void Start (){
-		GameObject AAA = Instantiate(Prefab_Player[0], BornPointPlayer, Quaternion.identity) as GameObject;
-		AAA.name = Prefab_Player[0].name;
-		AAA.transform.parent = transform;
-		Player.Add(AAA);
+		GameObject PlayerTank = Instantiate(Prefab_Player[0], BornPointPlayer, Quaternion.identity) as GameObject;
+		PlayerTank.name = Prefab_Player[0].name;
+		PlayerTank.transform.parent = transform;
+		Player.Add(PlayerTank);
 		int Count = 0;
 		for (int i=0; i<3; i++){
 			// MapNumber picks the bot prefab, so it must stay within 0..3, and index 3 is also the
 			// boss prefab.
-			GameObject BBB = Instantiate(Prefab_Bots[MapNumber], BornPoint[i], Quaternion.identity) as GameObject;
-			BBB.name = Prefab_Bots[MapNumber].name;
-			BBB.transform.parent = transform;
+			GameObject BotTank = Instantiate(Prefab_Bots[MapNumber], BornPoint[i], Quaternion.identity) as GameObject;
+			BotTank.name = Prefab_Bots[MapNumber].name;
+			BotTank.transform.parent = transform;
 			// Each bot gets a larger PlayerDis: 13, 18 and 23 for bots 0, 1 and 2.
-			BBB.GetComponent<Bot>().PlayerDis = 13+Count;
+			BotTank.GetComponent<Bot>().PlayerDis = 13+Count;
 			// Shot force rises by 1.5 per bot index, so the bots get +0, +1.5 and +3.0 on top of
 			// the prefab's ForceBot.
-			BBB.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot = BBB.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot+1.5f*i;
-			Bots.Add(BBB);
+			BotTank.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot = BotTank.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot+1.5f*i;
+			Bots.Add(BotTank);
 			Count+=5;
 		}
 		// NextPlay runs while IsPlayer is still true, so the first turn pans the camera to the
@@ -184,14 +184,14 @@ public class GamePlay : MonoBehaviour {
 	}
 	void CreateBoss(){
 		Boss_Created = true;
-		GameObject BossA = Instantiate(Prefab_Bots[3], BornPoint[1], Quaternion.identity) as GameObject;
-		BossA.name = Prefab_Bots[3].name;
-		BossA.transform.localScale = new Vector3(1.5f,1.5f,1.0f);
-		Bots.Add(BossA);
-		BossA.GetComponent<Tank_Manage>().ForBoss(BossHP);
-		BossA.transform.parent = transform;
-		BossA.GetComponent<Bot>().PlayerDis = 13;
-		BossA.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot = BossA.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot+1;
+		GameObject Boss = Instantiate(Prefab_Bots[3], BornPoint[1], Quaternion.identity) as GameObject;
+		Boss.name = Prefab_Bots[3].name;
+		Boss.transform.localScale = new Vector3(1.5f,1.5f,1.0f);
+		Bots.Add(Boss);
+		Boss.GetComponent<Tank_Manage>().ForBoss(BossHP);
+		Boss.transform.parent = transform;
+		Boss.GetComponent<Bot>().PlayerDis = 13;
+		Boss.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot = Boss.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot+1;
 		// Setting IsPlayer to false makes the next NextPlay2 run as the bots' turn.
 		IsPlayer = false;
 		Invoke("LookPlayer",1.5f);

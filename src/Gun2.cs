@@ -34,7 +34,7 @@ public class Gun2 : MonoBehaviour {
 	private int DegreeCount;
 	private Transform Arrow_Pos;
 	private Transform Degree45_Pos;
-	private GameObject BBB;
+	private GameObject SmokeEffect;
 	void Awake () {
 		Bullet = Resources.Load("Prefab/Bullet") as GameObject;
 		BulletScan = Resources.Load("Prefab/BulletScan") as GameObject;
@@ -119,26 +119,26 @@ public class Gun2 : MonoBehaviour {
 		int ran = Random.Range(0,Sprite_Bullet.Length);
 		Sprite RanSPT = Sprite_Bullet[ran];
 		//สร้างกระสุน
-		GameObject AAA = Instantiate(BulletA, ShootPoint.position, transform.rotation) as GameObject;
-		AAA.name = BulletA.name;
+		GameObject Shell = Instantiate(BulletA, ShootPoint.position, transform.rotation) as GameObject;
+		Shell.name = BulletA.name;
 		// Turns the shell sprite to point along the barrel.
-		AAA.transform.eulerAngles = new Vector3(AAA.transform.eulerAngles.x,AAA.transform.eulerAngles.y,World360-90);
-		AAA.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = RanSPT;
+		Shell.transform.eulerAngles = new Vector3(Shell.transform.eulerAngles.x,Shell.transform.eulerAngles.y,World360-90);
+		Shell.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = RanSPT;
 		//บอกค่าองศา Force ให้กับลูกกระสุน
-		AAA.GetComponent<BulletManage>().Get_Degree_Force(gameObject,transform.localEulerAngles.z ,Force ,Vx ,Vy);
+		Shell.GetComponent<BulletManage>().Get_Degree_Force(gameObject,transform.localEulerAngles.z ,Force ,Vx ,Vy);
 		if (BulletA.name == "Bullet"){
-			BBB = Instantiate(Smoke, ShootPoint.position, transform.rotation) as GameObject;
-			BBB.name = Smoke.name;
+			SmokeEffect = Instantiate(Smoke, ShootPoint.position, transform.rotation) as GameObject;
+			SmokeEffect.name = Smoke.name;
 		}
 		// Force is scaled by Vx and Vy, then by 150; Force 7.5 with Vx 1 and Vy 1 gives (-1125,
 		// 1125).
 		float ForceX = -Force*Vx;
 		float gravity = Force*Vy;
 		//ทำให้ลูกกระสุนเคลื่อนที่
-		AAA.rigidbody.AddForce(new Vector3(ForceX*150,gravity*150,0));
+		Shell.rigidbody.AddForce(new Vector3(ForceX*150,gravity*150,0));
 		yield return new WaitForSeconds(1.0f);
-		// Smoke is only made for real shells, and BBB holds just the latest puff.
-		Destroy(BBB);
+		// Smoke is only made for real shells, and SmokeEffect holds just the latest puff.
+		Destroy(SmokeEffect);
 		yield return null;
 	}
 	public void GetInfoBullet(GameObject T2_ , float DG2_, float F2_, float Vx2_, float Vy2_){
@@ -156,15 +156,15 @@ public class Gun2 : MonoBehaviour {
 	public void AI_DegreeSet(float Percent){
 		// Percent is the 0..100 chance of using the exact scanned force; otherwise the force is
 		// off by ±1 or ±1.2.
-		float Rannn = Random.Range(0,100);
-		if (Rannn < Percent){
+		float Roll = Random.Range(0,100);
+		if (Roll < Percent){
 			Force = Force2[0];
 			Vx = Vx2[0];
 			Vy = Vy2[0];
 		}else{
-			float[] ToTest = new float[4]{-1.2f,-1f,1f,1.2f};
-			int Test = Random.Range(0,ToTest.Length);
-			Force = Force2[0]+ToTest[Test];
+			float[] Miss = new float[4]{-1.2f,-1f,1f,1.2f};
+			int Pick = Random.Range(0,Miss.Length);
+			Force = Force2[0]+Miss[Pick];
 			Vx = Vx2[0];
 			Vy = Vy2[0];
 		}

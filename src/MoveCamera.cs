@@ -46,11 +46,11 @@ public class MoveCamera : MonoBehaviour {
 	}
 	//เริ่มฉากเล่น
 	public void StatToPlay(){
-		GameObject BBB = Instantiate(MissionPrefab[GetMapNumber],MissionPrefab[GetMapNumber].transform.position,Quaternion.identity) as GameObject;
+		GameObject Mission = Instantiate(MissionPrefab[GetMapNumber],MissionPrefab[GetMapNumber].transform.position,Quaternion.identity) as GameObject;
 		// The name "Mission" is required, because Gun2 finds GamePlay by it.
-		BBB.name = "Mission";
-		GamePlay = BBB.GetComponent<GamePlay>();
-		CanvasUI = BBB.transform.FindChild("Canvas").gameObject;
+		Mission.name = "Mission";
+		GamePlay = Mission.GetComponent<GamePlay>();
+		CanvasUI = Mission.transform.FindChild("Canvas").gameObject;
 		Cam1 = true;
 		Cam2 = true;
 		Cam3 = true;
@@ -107,7 +107,7 @@ public class MoveCamera : MonoBehaviour {
 			// Cam1 false ends the walk-follow loops while a shell is flying.
 			Cam1 = false;
 		}else {Cam1 = true;StopInvoke = false;}
-	}void GetTransform() {GameObject AAA = new GameObject();AAA.transform.parent = Bullet;AAA.transform.position = transform.position;Target = AAA.transform;}
+	}void GetTransform() {GameObject Anchor = new GameObject();Anchor.transform.parent = Bullet;Anchor.transform.position = transform.position;Target = Anchor.transform;}
 	//ก๊องกล้องมาหาคน
 	public void MoveCam(string name){
 		if (name == "Player"){ StartCoroutine(MoveCamPlayer()); }

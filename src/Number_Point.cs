@@ -5,14 +5,14 @@ using UnityEngine;
 /// LvNumber only sets a digit count for values 0 to 99999.
 /// </summary>
 public class Number_Point : MonoBehaviour {
-	int[] NamAll = new int[6]; 
-	int[] D = new int[6];
+	int[] Digits = new int[6]; 
+	int[] Used = new int[6];
 	GameObject Damage_Number;
 	Sprite[] Number;
-	float Dis = 0.21f;
-	int NamCount;
-	int N;
-	int F;
+	float Spacing = 0.21f;
+	int DigitCount;
+	int Rest;
+	int Place;
 	void Start () {
 		Number = Resources.LoadAll<Sprite>("Pic/Number_Red");
 		Damage_Number = Resources.Load("Prefab/Damage_Number") as GameObject;
@@ -23,44 +23,44 @@ public class Number_Point : MonoBehaviour {
 
 	public void Create_Sprite_Number(int Num)
 	{
-		D = new int[6];
+		Used = new int[6];
 		Create(Num);
-		GameObject Boom = GameObject.Instantiate(Damage_Number, Damage_Number.transform.position, Quaternion.identity) as GameObject;
-		Boom.name = Damage_Number.name;
+		GameObject Popup = GameObject.Instantiate(Damage_Number, Damage_Number.transform.position, Quaternion.identity) as GameObject;
+		Popup.name = Damage_Number.name;
 		// Keeps the prefab's own z so the popup stays on its render layer while taking the tank's
 		// x and y.
-		Boom.transform.position = new Vector3(transform.position.x, transform.position.y, Boom.transform.position.z);
-		CreateChild(NamCount,Boom);
+		Popup.transform.position = new Vector3(transform.position.x, transform.position.y, Popup.transform.position.z);
+		CreateChild(DigitCount,Popup);
 	}
 
 	void Create(int Num)
 	{
-		// LvNumber runs again after GetNumber because GetNumber recurses and leaves NamCount and F
-		// set for the remainder, not for Num.
+		// LvNumber runs again after GetNumber because GetNumber recurses and leaves DigitCount and
+		// Place set for the remainder, not for Num.
 		LvNumber(Num);
-		GetNumber(NamCount,Num);
+		GetNumber(DigitCount,Num);
 		LvNumber(Num);
 	}
-	void CreateChild(int NamCount,GameObject Prefab)
+	void CreateChild(int DigitCount,GameObject Prefab)
 	{
-		for(int I = 0; I < NamCount;I++)
+		for(int I = 0; I < DigitCount;I++)
 		{
-			Animation A = Prefab.GetComponent<Animation>();
+			Animation Anim = Prefab.GetComponent<Animation>();
 			AnimationCurve Fade = new AnimationCurve(new Keyframe(0,0),
 			                                         new Keyframe(0.13f,1),
 			                                         new Keyframe(0.5f,1),	
 			                                         new Keyframe(0.9f,0));
 			// The animation path must match the child name given below, so each digit fades in by
 			// 0.13s and out by 0.9s.
-			A.clip.SetCurve("Number/Number0"+I,typeof(SpriteRenderer),"m_Color.a",Fade);
+			Anim.clip.SetCurve("Number/Number0"+I,typeof(SpriteRenderer),"m_Color.a",Fade);
 			            
-			GameObject N = new GameObject();
-			N.transform.parent = Prefab.transform.GetChild(0);
-			N.name = "Number0"+I;
+			GameObject Digit = new GameObject();
+			Digit.transform.parent = Prefab.transform.GetChild(0);
+			Digit.name = "Number0"+I;
 			// Digits sit left to right, 0.21 units apart; 345 gives sprites at x = 0, 0.21 and
 			// 0.42.
-			N.transform.localPosition = new Vector3(I*Dis,0,0);
-			N.AddComponent<SpriteRenderer>().sprite = Number[NamAll[I]];
+			Digit.transform.localPosition = new Vector3(I*Spacing,0,0);
+			Digit.AddComponent<SpriteRenderer>().sprite = Number[Digits[I]];
 		}
 	}
 	void GetNumber(int Count,int Amount)
@@ -69,25 +69,25 @@ public class Number_Point : MonoBehaviour {
 		{
 			for(int I=1;I < 11 && Count == Num;I++)
 			{
-				if(Amount-F*I < F)
+				if(Amount-Place*I < Place)
 				{
 					SetArray(I);
-					N = Mathf.Abs(Amount-F*I);
-					LvNumber(N);
-					if(Num-1 == NamCount && Num != 1)
+					Rest = Mathf.Abs(Amount-Place*I);
+					LvNumber(Rest);
+					if(Num-1 == DigitCount && Num != 1)
 					{
-						Create(N);
+						Create(Rest);
 					}
 					// When the remainder has fewer digits than expected, zeros are filled in
 					// first, so 305 yields 3, 0, 5.
-					if(Num-1 != NamCount && Num != 1)
+					if(Num-1 != DigitCount && Num != 1)
 					{
-						int A = ((Num-1)-NamCount);
-						for(int i = 0;i < A;i++)
+						int Zeros = ((Num-1)-DigitCount);
+						for(int i = 0;i < Zeros;i++)
 						{
 							SetArray(0);
 						}
-						Create(N);
+						Create(Rest);
 					}
 					break;
 					
@@ -97,51 +97,51 @@ public class Number_Point : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Writes into the first unused slot; D marks slots as used and is cleared for each new number.
+	/// Writes into the first unused slot; Used marks the filled slots and is cleared for each new number.
 	/// </summary>
 	void SetArray(int i)
 	{
-		for(int I = 0;I < NamAll.Length;I++)
+		for(int I = 0;I < Digits.Length;I++)
 		{
-			if(D[I] == 0)
+			if(Used[I] == 0)
 			{
-				NamAll[I] = i;
-				D[I] = 1;
+				Digits[I] = i;
+				Used[I] = 1;
 				break;
 			}
 		}
 	}
-	void LvNumber(int AAA)
+	void LvNumber(int Value)
 	{
-		if(AAA >= 10000 && AAA <= 99999)
+		if(Value >= 10000 && Value <= 99999)
 		{
-			NamCount = 5;
-			F = 10000;
+			DigitCount = 5;
+			Place = 10000;
 		}
-		if(AAA >= 1000 && AAA <= 9999)
+		if(Value >= 1000 && Value <= 9999)
 		{
-			NamCount = 4;
-			F = 1000;
+			DigitCount = 4;
+			Place = 1000;
 		}
-		if(AAA >= 100 && AAA <= 999)
+		if(Value >= 100 && Value <= 999)
 		{
-			NamCount = 3;
-			F = 100;
+			DigitCount = 3;
+			Place = 100;
 		}
-		if(AAA >= 10 && AAA <= 99)
+		if(Value >= 10 && Value <= 99)
 		{
-			NamCount = 2;
-			F = 10;
+			DigitCount = 2;
+			Place = 10;
 		}
-		if(AAA >= 0 && AAA <= 9)
+		if(Value >= 0 && Value <= 9)
 		{
-			NamCount = AAA >= 0 ? 1:0;
-			F = 1;
+			DigitCount = Value >= 0 ? 1:0;
+			Place = 1;
 		}
-		if(AAA == 0)
+		if(Value == 0)
 		{
-			NamCount = 0;
-			F = 0;
+			DigitCount = 0;
+			Place = 0;
 		}
 	}
 }

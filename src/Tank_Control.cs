@@ -109,9 +109,9 @@ public class Tank_Control : MonoBehaviour {
 
 	}
 
-	public void DirectionControl(float AAA)
+	public void DirectionControl(float input)
 	{
-		Input_Direction = AAA;
+		Input_Direction = input;
 	}
 	void OnTriggerStay(Collider other)
 	{
