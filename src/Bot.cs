@@ -60,7 +60,7 @@ public class Bot : MonoBehaviour {
 	/// Starts the bot's turn; clearing EndTerm and WaitScan re-arms the drive, scan and shoot
 	/// sequence, and the fresh target array drops the last scan result.
 	/// </summary>
-	public void MyTrun()
+	public void MyTurn()
 	{
 		AI_Start=false;
 

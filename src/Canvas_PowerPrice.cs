@@ -11,7 +11,7 @@ public class Canvas_PowerPrice : MonoBehaviour {
 	private GameObject[] PowerPrice=new GameObject[7];
 	
 	private int N;
-	private bool T;
+	private bool Falling;
 	
 	private float Count;
 	private bool OnTab;
@@ -19,11 +19,11 @@ public class Canvas_PowerPrice : MonoBehaviour {
 	
 	private void Awake()
 	{
-		GameObject PP=transform.FindChild("Shoot_Button/ImageBar/ImagePowBG").gameObject;
+		GameObject PowBG=transform.FindChild("Shoot_Button/ImageBar/ImagePowBG").gameObject;
 		// PowerPrice holds 7 slots, so the bar must have at most 7 children named Pow1 upward.
-		for(int i=0;i<PP.transform.childCount;i++)
+		for(int i=0;i<PowBG.transform.childCount;i++)
 		{
-			PowerPrice[i]=PP.transform.FindChild("Pow"+(i+1)).gameObject;
+			PowerPrice[i]=PowBG.transform.FindChild("Pow"+(i+1)).gameObject;
 		}
 	}
 	
@@ -56,7 +56,7 @@ public class Canvas_PowerPrice : MonoBehaviour {
 		Force_N(N);
 		GameObject.Find("TankPlayer/Degree45/Gun").GetComponent<Gun2>().Shoot(Force);
 		N=0;
-		T=false;
+		Falling=false;
 		// Reset so the next press starts from an empty meter.
 		Force=5.5f;
 		
@@ -64,14 +64,14 @@ public class Canvas_PowerPrice : MonoBehaviour {
 	
 	private void RunMeter()
 	{
-		if(!T)
+		if(!Falling)
 			N++;
-		if(T)
+		if(Falling)
 			N--;
 		if(N<=0)
-			T=false;
+			Falling=false;
 		if(N>=7)
-			T=true;
+			Falling=true;
 		
 		SetPowerPrice(N);
 	}
@@ -87,10 +87,10 @@ public class Canvas_PowerPrice : MonoBehaviour {
 		}
 	}
 	
-	private void Force_N(int Nn)
+	private void Force_N(int Bars)
 	{
 		// Example: N=7 gives 5.5 + 1.995 = 7.495.
-		Force=Force + (Nn*0.285f);
+		Force=Force + (Bars*0.285f);
 	}
 	
 	public void PowerPrice_AllOff()

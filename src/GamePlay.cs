@@ -104,7 +104,7 @@ public class GamePlay : MonoBehaviour {
 			// though Update sees an empty list for the whole 2 seconds before the boss appears.
 			if (Boss_Create){
 				Boss_Create = false;
-				Invoke("CamBossz",1.0f);
+				Invoke("CamBoss",1.0f);
 				Invoke("CreateBoss",2.0f);
 			}
 		}
@@ -122,8 +122,8 @@ public class GamePlay : MonoBehaviour {
 	void OpenEnd(){
 		MoveCamera.EndGame.SetActive(true);
 	}
-	void CamBossz(){
-		MoveCamera.CamAtBoos();
+	void CamBoss(){
+		MoveCamera.CamAtBoss();
 	}
 
 	/// <summary>
@@ -161,9 +161,9 @@ public class GamePlay : MonoBehaviour {
 			IsPlayer = true;
 		}
 	}
-	void Delay0(){ Bots[0].GetComponent<Bot>().MyTrun(); }
-	void Delay1(){ Bots[1].GetComponent<Bot>().MyTrun(); }
-	void Delay2(){ Bots[2].GetComponent<Bot>().MyTrun(); }
+	void Delay0(){ Bots[0].GetComponent<Bot>().MyTurn(); }
+	void Delay1(){ Bots[1].GetComponent<Bot>().MyTurn(); }
+	void Delay2(){ Bots[2].GetComponent<Bot>().MyTurn(); }
 	void NullScan_Bot(){
 		for (int i=0; i<Bots.Count; i++){
 			if (Bots[i] == null){

@@ -133,9 +133,9 @@ public class Gun2 : MonoBehaviour {
 		// Force is scaled by Vx and Vy, then by 150; Force 7.5 with Vx 1 and Vy 1 gives (-1125,
 		// 1125).
 		float ForceX = -Force*Vx;
-		float gravity = Force*Vy;
+		float ForceY = Force*Vy;
 		//ทำให้ลูกกระสุนเคลื่อนที่
-		Shell.rigidbody.AddForce(new Vector3(ForceX*150,gravity*150,0));
+		Shell.rigidbody.AddForce(new Vector3(ForceX*150,ForceY*150,0));
 		yield return new WaitForSeconds(1.0f);
 		// Smoke is only made for real shells, and SmokeEffect holds just the latest puff.
 		Destroy(SmokeEffect);

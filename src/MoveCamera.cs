@@ -25,14 +25,14 @@ public class MoveCamera : MonoBehaviour {
 	public bool Cam3;
 	[System.NonSerialized]
 	public GameObject CanvasUI;
-	private int GetMapNumber;
+	private int MapNumber;
 	public GameObject EndGame;
 	public List<GameObject> MissionPrefab = new List<GameObject>();
 	// Use this for initialization
 	void Awake () {
 		// CurrentMap is written by GamePlay on a win and reads as 0 if never set; it indexes the
 		// four mission prefabs.
-		GetMapNumber = PlayerPrefs.GetInt("CurrentMap");
+		MapNumber = PlayerPrefs.GetInt("CurrentMap");
 		MissionPrefab.Add(Resources.Load("Prefab/Mission1") as GameObject);
 		MissionPrefab.Add(Resources.Load("Prefab/Mission2") as GameObject);
 		MissionPrefab.Add(Resources.Load("Prefab/Mission3") as GameObject);
@@ -46,7 +46,7 @@ public class MoveCamera : MonoBehaviour {
 	}
 	//เริ่มฉากเล่น
 	public void StatToPlay(){
-		GameObject Mission = Instantiate(MissionPrefab[GetMapNumber],MissionPrefab[GetMapNumber].transform.position,Quaternion.identity) as GameObject;
+		GameObject Mission = Instantiate(MissionPrefab[MapNumber],MissionPrefab[MapNumber].transform.position,Quaternion.identity) as GameObject;
 		// The name "Mission" is required, because Gun2 finds GamePlay by it.
 		Mission.name = "Mission";
 		GamePlay = Mission.GetComponent<GamePlay>();
@@ -62,9 +62,9 @@ public class MoveCamera : MonoBehaviour {
 	/// </summary>
 	public void StartPosition(){transform.position = new Vector3(GamePlay.BornPoint[2].x,GamePlay.BornPoint[2].y+2.4f,transform.position.z);}
 	//function Smoth แบบพิเศษ หาเอง เอาเอง
-	public void CamAtBoos (){
-		StartCoroutine(LookAtBoos());
-	}IEnumerator LookAtBoos () {
+	public void CamAtBoss (){
+		StartCoroutine(LookAtBoss());
+	}IEnumerator LookAtBoss () {
 		Vector3 Target2 = new Vector3(GamePlay.BornPoint[1].x,GamePlay.BornPoint[1].y,transform.position.z);
 		// The pan stops within 0.5 units of the target, moving at 30 units per second.
 		while (Vector3.Distance(transform.position, Target2) >= 0.5f) {
