@@ -25,8 +25,7 @@ public class BulletManage : MonoBehaviour {
 
 		// Damage ranges from 100 to 249, since the upper bound of the int Random.Range is
 		// excluded.
-		int Rad=Random.Range(0,150);
-		Damage=Damage+Rad;
+		Damage=Damage+Random.Range(0,150);
 	}
 
 	// Use this for initialization

@@ -70,7 +70,7 @@ public class Canvas_PowerPrice : MonoBehaviour {
 			N--;
 		if(N<=0)
 			Falling=false;
-		if(N>=7)
+		if(N>=PowerPrice.Length)
 			Falling=true;
 		
 		SetPowerPrice(N);

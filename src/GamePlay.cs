@@ -51,20 +51,18 @@ public class GamePlay : MonoBehaviour {
 		PlayerTank.name = Prefab_Player[0].name;
 		PlayerTank.transform.parent = transform;
 		Player.Add(PlayerTank);
-		int Count = 0;
-		for (int i=0; i<3; i++){
+		for (int i=0; i<BornPoint.Length; i++){
 			// MapNumber picks the bot prefab, so it must stay within 0..3, and index 3 is also the
 			// boss prefab.
 			GameObject BotTank = Instantiate(Prefab_Bots[MapNumber], BornPoint[i], Quaternion.identity) as GameObject;
 			BotTank.name = Prefab_Bots[MapNumber].name;
 			BotTank.transform.parent = transform;
 			// Each bot gets a larger PlayerDis: 13, 18 and 23 for bots 0, 1 and 2.
-			BotTank.GetComponent<Bot>().PlayerDis = 13+Count;
+			BotTank.GetComponent<Bot>().PlayerDis = 13+5*i;
 			// Shot force rises by 1.5 per bot index, so the bots get +0, +1.5 and +3.0 on top of
 			// the prefab's ForceBot.
-			BotTank.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot = BotTank.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot+1.5f*i;
+			BotTank.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot += 1.5f*i;
 			Bots.Add(BotTank);
-			Count+=5;
 		}
 		// NextPlay runs while IsPlayer is still true, so the first turn pans the camera to the
 		// player before play passes to the bots.
@@ -191,7 +189,7 @@ public class GamePlay : MonoBehaviour {
 		Boss.GetComponent<Tank_Manage>().ForBoss(BossHP);
 		Boss.transform.parent = transform;
 		Boss.GetComponent<Bot>().PlayerDis = 13;
-		Boss.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot = Boss.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot+1;
+		Boss.transform.FindChild("Degree45/Gun").GetComponent<Gun2>().ForceBot += 1;
 		// Setting IsPlayer to false makes the next NextPlay2 run as the bots' turn.
 		IsPlayer = false;
 		Invoke("LookPlayer",1.5f);

@@ -116,14 +116,13 @@ public class Gun2 : MonoBehaviour {
 	}
 	IEnumerator SimulateProjectile(GameObject BulletA) {
 		//สุ่มภาพต่กระสุน
-		int ran = Random.Range(0,Sprite_Bullet.Length);
-		Sprite RanSPT = Sprite_Bullet[ran];
+		Sprite RandomSprite = Sprite_Bullet[Random.Range(0,Sprite_Bullet.Length)];
 		//สร้างกระสุน
 		GameObject Shell = Instantiate(BulletA, ShootPoint.position, transform.rotation) as GameObject;
 		Shell.name = BulletA.name;
 		// Turns the shell sprite to point along the barrel.
 		Shell.transform.eulerAngles = new Vector3(Shell.transform.eulerAngles.x,Shell.transform.eulerAngles.y,World360-90);
-		Shell.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = RanSPT;
+		Shell.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = RandomSprite;
 		//บอกค่าองศา Force ให้กับลูกกระสุน
 		Shell.GetComponent<BulletManage>().Get_Degree_Force(gameObject,transform.localEulerAngles.z ,Force ,Vx ,Vy);
 		if (BulletA.name == "Bullet"){

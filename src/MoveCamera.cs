@@ -117,9 +117,8 @@ public class MoveCamera : MonoBehaviour {
 	}
 	IEnumerator MoveCamPlayer () {
 		if (GamePlay.Player.Count > 0){
-			int Num2 = 0;
-			if (GamePlay.Player[Num2] != null){
-				Vector3 Target = new Vector3(GamePlay.Player[Num2].transform.position.x,GamePlay.Player[Num2].transform.position.y+2.4f,transform.position.z);
+			if (GamePlay.Player[0] != null){
+				Vector3 Target = new Vector3(GamePlay.Player[0].transform.position.x,GamePlay.Player[0].transform.position.y+2.4f,transform.position.z);
 				while (Vector3.Distance(transform.position, Target) >= 0.5f) {
 					transform.position = Vector3.MoveTowards(transform.position, Target, Time.deltaTime*30);
 					yield return null;
