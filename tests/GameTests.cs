@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, through the scripts as host/ joins them, then the rules the jobs rest on.
+// A test for each thing the game does, through the scripts as host/ joins them, then the rules those rest on.
 using System;
 using System.IO;
 using System.Linq;
